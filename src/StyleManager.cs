@@ -140,6 +140,12 @@ namespace EvmeVio.eBookReader
             Heading9.Setters.Add(new Setter(TextElement.FontSizeProperty, (double)(12.0 * PointsPerPixel)));
             Heading9.Setters.Add(new Setter(TextElement.FontWeightProperty, FontWeights.Normal));
             Heading9.Setters.Add(new Setter(TextElement.FontStyleProperty, FontStyles.Italic));
+
+            // Cite
+            Cite = new Style(typeof(Block), DefaultBody);
+
+            // Annotation
+            Annotation = new Style(typeof(Block), DefaultBody);
         }
         #endregion
 
@@ -207,8 +213,8 @@ namespace EvmeVio.eBookReader
 
         /// <summary>
         /// Rebuilds the array from the current properties on every call. An index below 1 returns
-        /// Heading1 and an index above 8 returns Heading9. Values 1 to 8 index the zero-based array
-        /// directly, so 3 returns Heading4 and 8 returns Heading9.
+        /// Heading1 and an index above 9 returns Heading9. Values 1 to 9 return the heading of that
+        /// level, so 3 returns Heading3.
         /// </summary>
         public Style HeadingByIndex(int index)
         {
@@ -222,8 +228,8 @@ namespace EvmeVio.eBookReader
                                               Heading8 ,
                                               Heading9 };
             if (index < 1) return headings[0];
-            if (index > 8) return headings[8];
-            return headings[index];
+            if (index > 9) return headings[8];
+            return headings[index - 1];
         }
     }
 }
