@@ -48,6 +48,11 @@ namespace EvmeVio.eBookReader
                 // Only the first author is shown in the header, which assumes the list is
                 // non-empty.
                 this.txtBookAuthors.Text = book.Description.TitleInfo.Authors[0].ToString();
+                // The first cover image, decoded as the document decodes it; a book without one
+                // clears the previous book's cover.
+                this.imgCover.Source = (book.Description.TitleInfo.Coverpage.Count > 0)
+                    ? parser.BuildBitmap(book.Description.TitleInfo.Coverpage[0])
+                    : null;
 
                 this.docReader.Document = doc;
             }

@@ -67,6 +67,30 @@ namespace EvmeVio.eBookReader.Parsers
         {
             BlockUIContainer image = new BlockUIContainer();
 
+            BitmapSource bitmap = this.BuildBitmap(id);
+
+            Image img = new Image();
+
+            if (bitmap != null)
+            {
+                // Capping the size at the pixel dimensions lets the image shrink to fit the page
+                // but never stretch beyond its natural size.
+                img.MaxHeight = bitmap.PixelHeight;
+                img.MaxWidth = bitmap.PixelWidth;
+                img.Source = bitmap;
+                
+                image.Child = img;
+            }
+
+            return image;
+        }
+
+        /// <summary>
+        /// Decodes the binary that the image refers to. The document's images and the window's
+        /// cover both come from here.
+        /// </summary>
+        public BitmapSource BuildBitmap(ImageType id)
+        {
             // Cover and inline references are written as "#id", while binaries store a bare id.
             // For example, "#cover.jpg" is matched against the id "cover.jpg".
             string reference = (id.Reference.StartsWith("#")) ? id.Reference.Substring(1) : id.Reference;
@@ -93,20 +117,7 @@ namespace EvmeVio.eBookReader.Parsers
                     break;
             }
 
-            Image img = new Image();
-
-            if (bitmap != null)
-            {
-                // Capping the size at the pixel dimensions lets the image shrink to fit the page
-                // but never stretch beyond its natural size.
-                img.MaxHeight = bitmap.PixelHeight;
-                img.MaxWidth = bitmap.PixelWidth;
-                img.Source = bitmap;
-                
-                image.Child = img;
-            }
-
-            return image;
+            return bitmap;
         }
 
         /// <summary>
