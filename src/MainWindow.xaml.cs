@@ -42,7 +42,7 @@ namespace EvmeVio.eBookReader
                 var parser = new Fb2Parser(book);
                 // The document is built before the header fields are filled, so a parse failure
                 // leaves the previous book's title and authors on screen.
-                var doc = parser.Buid();
+                var doc = parser.Build();
 
                 this.txtBookTitle.Text = book.Description.TitleInfo.BookTitle.Value;
                 // Only the first author is shown in the header, which assumes the list is

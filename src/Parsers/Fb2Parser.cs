@@ -28,7 +28,7 @@ namespace EvmeVio.eBookReader.Parsers
             this.styleManager = new StyleManager();
         }
 
-        public FlowDocument Buid()
+        public FlowDocument Build()
         {
             FlowDocument doc = new FlowDocument();
 
