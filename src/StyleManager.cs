@@ -48,7 +48,7 @@ namespace EvmeVio.eBookReader
             DefaultBody.Setters.Add(new Setter(TextElement.FontFamilyProperty, new FontFamily("Calibri")));
             // Body text is 12 pt, which becomes 16.0 units. The setter value has to be a double,
             // because WPF checks it against the FontSize property type.
-            DefaultBody.Setters.Add(new Setter(TextElement.FontSizeProperty, (double)(12 * PixelsPerPoint)));
+            DefaultBody.Setters.Add(new Setter(TextElement.FontSizeProperty, 12 * PixelsPerPoint));
             DefaultBody.Setters.Add(new Setter(Block.TextAlignmentProperty, TextAlignment.Left));
 
             // DefaultTitle
@@ -57,7 +57,7 @@ namespace EvmeVio.eBookReader
             DefaultTitle.Setters.Add(new Setter(TextElement.FontFamilyProperty, new FontFamily("Cambria")));
             // Titles are 16 pt, about 21.33 units, and bold. Most styles below inherit these
             // values.
-            DefaultTitle.Setters.Add(new Setter(TextElement.FontSizeProperty, (double)(16.0 * PixelsPerPoint)));
+            DefaultTitle.Setters.Add(new Setter(TextElement.FontSizeProperty, 16.0 * PixelsPerPoint));
             DefaultTitle.Setters.Add(new Setter(Block.TextAlignmentProperty, TextAlignment.Left));
             DefaultTitle.Setters.Add(new Setter(TextElement.FontWeightProperty, FontWeights.Bold));
 
@@ -66,7 +66,7 @@ namespace EvmeVio.eBookReader
             // BookTitle inherits Cambria and bold from DefaultTitle through BasedOn. Its own size
             // and alignment setters override the base values, so DefaultTitle must already exist
             // here. 26 pt becomes about 34.67 units.
-            BookTitle.Setters.Add(new Setter(TextElement.FontSizeProperty, (double)(26.0 * PixelsPerPoint)));
+            BookTitle.Setters.Add(new Setter(TextElement.FontSizeProperty, 26.0 * PixelsPerPoint));
             BookTitle.Setters.Add(new Setter(Block.TextAlignmentProperty, TextAlignment.Center));
             BookTitle.Setters.Add(new Setter(TextElement.FontStretchProperty, FontStretches.Expanded));
             BookTitle.Setters.Add(new Setter(TextElement.ForegroundProperty, Brushes.DarkSlateBlue));
@@ -89,22 +89,22 @@ namespace EvmeVio.eBookReader
             Heading1 = new Style(typeof(Block), DefaultTitle);
             // Heading1 sets the same 16 pt as DefaultTitle, so its only visible change is the
             // colour. Sizes then step down to 15 pt and 14 pt for the next levels.
-            Heading1.Setters.Add(new Setter(TextElement.FontSizeProperty, (double)(16.0 * PixelsPerPoint)));
+            Heading1.Setters.Add(new Setter(TextElement.FontSizeProperty, 16.0 * PixelsPerPoint));
             Heading1.Setters.Add(new Setter(TextElement.ForegroundProperty, Brushes.DarkSlateBlue));
 
             // Heading2
             Heading2 = new Style(typeof(Block), DefaultTitle);
-            Heading2.Setters.Add(new Setter(TextElement.FontSizeProperty, (double)(15.0 * PixelsPerPoint)));
+            Heading2.Setters.Add(new Setter(TextElement.FontSizeProperty, 15.0 * PixelsPerPoint));
             Heading2.Setters.Add(new Setter(TextElement.ForegroundProperty, Brushes.DarkSlateBlue));
 
             // Heading3
             Heading3 = new Style(typeof(Block), DefaultTitle);
-            Heading3.Setters.Add(new Setter(TextElement.FontSizeProperty, (double)(14.0 * PixelsPerPoint)));
+            Heading3.Setters.Add(new Setter(TextElement.FontSizeProperty, 14.0 * PixelsPerPoint));
             Heading3.Setters.Add(new Setter(TextElement.ForegroundProperty, Brushes.DarkSlateBlue));
 
             // Heading4
             Heading4 = new Style(typeof(Block), DefaultTitle);
-            Heading4.Setters.Add(new Setter(TextElement.FontSizeProperty, (double)(14.0 * PixelsPerPoint)));
+            Heading4.Setters.Add(new Setter(TextElement.FontSizeProperty, 14.0 * PixelsPerPoint));
             Heading4.Setters.Add(new Setter(TextElement.ForegroundProperty, Brushes.DarkSlateBlue));
             // Heading4 has the same size and colour as Heading3 and differs from it only by
             // italics.
@@ -112,7 +112,7 @@ namespace EvmeVio.eBookReader
 
             // Heading5
             Heading5 = new Style(typeof(Block), DefaultTitle);
-            Heading5.Setters.Add(new Setter(TextElement.FontSizeProperty, (double)(14.0 * PixelsPerPoint)));
+            Heading5.Setters.Add(new Setter(TextElement.FontSizeProperty, 14.0 * PixelsPerPoint));
             // From Heading5 on, the inherited bold is replaced by Normal. These levels are told
             // apart only by size and italics: 5 is plain 14 pt, 6 and 7 are italic 14 pt, 8 is
             // plain 12 pt and 9 is italic 12 pt.
@@ -120,24 +120,24 @@ namespace EvmeVio.eBookReader
 
             // Heading6
             Heading6 = new Style(typeof(Block), DefaultTitle);
-            Heading6.Setters.Add(new Setter(TextElement.FontSizeProperty, (double)(14.0 * PixelsPerPoint)));
+            Heading6.Setters.Add(new Setter(TextElement.FontSizeProperty, 14.0 * PixelsPerPoint));
             Heading6.Setters.Add(new Setter(TextElement.FontWeightProperty, FontWeights.Normal));
             Heading6.Setters.Add(new Setter(TextElement.FontStyleProperty, FontStyles.Italic));
 
             // Heading7
             Heading7 = new Style(typeof(Block), DefaultTitle);
-            Heading7.Setters.Add(new Setter(TextElement.FontSizeProperty, (double)(14.0 * PixelsPerPoint)));
+            Heading7.Setters.Add(new Setter(TextElement.FontSizeProperty, 14.0 * PixelsPerPoint));
             Heading7.Setters.Add(new Setter(TextElement.FontWeightProperty, FontWeights.Normal));
             Heading7.Setters.Add(new Setter(TextElement.FontStyleProperty, FontStyles.Italic));
 
             // Heading8
             Heading8 = new Style(typeof(Block), DefaultTitle);
-            Heading8.Setters.Add(new Setter(TextElement.FontSizeProperty, (double)(12.0 * PixelsPerPoint)));
+            Heading8.Setters.Add(new Setter(TextElement.FontSizeProperty, 12.0 * PixelsPerPoint));
             Heading8.Setters.Add(new Setter(TextElement.FontWeightProperty, FontWeights.Normal));
 
             // Heading9
             Heading9 = new Style(typeof(Block), DefaultTitle);
-            Heading9.Setters.Add(new Setter(TextElement.FontSizeProperty, (double)(12.0 * PixelsPerPoint)));
+            Heading9.Setters.Add(new Setter(TextElement.FontSizeProperty, 12.0 * PixelsPerPoint));
             Heading9.Setters.Add(new Setter(TextElement.FontWeightProperty, FontWeights.Normal));
             Heading9.Setters.Add(new Setter(TextElement.FontStyleProperty, FontStyles.Italic));
 
