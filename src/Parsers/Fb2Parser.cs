@@ -519,7 +519,7 @@ namespace EvmeVio.eBookReader.Parsers
 
             // Inline images are skipped rather than rendered, because a Paragraph here is built
             // only from text runs and span elements.
-            foreach (Object part in ((StyleType)paragraph).Content)
+            foreach (Object part in paragraph.Content)
             {
                 if (part is String)
                 {
@@ -562,7 +562,7 @@ namespace EvmeVio.eBookReader.Parsers
         {
             Italic style = new Italic();
 
-            foreach (Object part in ((StyleType)styletype).Content)
+            foreach (Object part in styletype.Content)
             {
                 if (part is String)
                 {
@@ -602,7 +602,7 @@ namespace EvmeVio.eBookReader.Parsers
         {
             Span style = new Span();
 
-            foreach (Object part in ((StyleType)styletype).Content)
+            foreach (Object part in styletype.Content)
             {
                 if (part is String)
                 {
@@ -684,7 +684,7 @@ namespace EvmeVio.eBookReader.Parsers
         {
             Bold style = new Bold();
 
-            foreach (Object part in ((StyleType)styletype).Content)
+            foreach (Object part in styletype.Content)
             {
                 if (part is String)
                 {
