@@ -449,13 +449,11 @@ namespace EvmeVio.eBookReader.Parsers
         {
             Section result = new Section();
 
-            Paragraph content;
             foreach (var part in cite.Content)
             {
                 if (part is ParagraphType)
                 {
-                    content = this.BuildParagraph((ParagraphType)part);
-                    result.Blocks.Add(content);
+                    result.Blocks.Add(this.BuildParagraph((ParagraphType)part));
                 }
                 else if (part is PoemType)
                 {
@@ -491,14 +489,12 @@ namespace EvmeVio.eBookReader.Parsers
         private Section BuildTitle(TitleType title)
         {
             Section section = new Section();
-            Paragraph content;
 
             foreach (Object part in title.Content)
             {
                 if (part is ParagraphType)
                 {
-                    content = this.BuildParagraph((ParagraphType)part);
-                    section.Blocks.Add(content);
+                    section.Blocks.Add(this.BuildParagraph((ParagraphType)part));
                 }
                 else if (part is EmptyLineType)
                 {
